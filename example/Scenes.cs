@@ -170,6 +170,7 @@ public static class Scenes
         MakeButton("SnapshotShareButton", polaroid, snapshot.OnShareTextWithImage);
         MakeButton("SnapshotCloseButton", polaroid, snapshot.ClosePolaroid);
         MakeButton("ClosePanelButton", buttons, () => endUI.ClosePanel(polaroid));
+        MakeButton("OpenPanelButton", buttons, () => endUI.OpenPanel(polaroid));
         screenshot.polaroidContainer = snapshot.polaroidContainer = polaroid;
         screenshot.faderObj = snapshot.faderObj = polaroidFader;
         screenshot.discardList = snapshot.discardList = new[] { buttons };

@@ -19,6 +19,11 @@ public class EndScreenUI : MonoBehaviour
         go.GetComponent<RectTransformFlyIn>().StartTransition(false, false);
     }
 
+    public void OpenPanel(GameObject go)
+    {
+        StartCoroutine(WaitToOpen(go));
+    }
+
     /// <summary>
     /// Deactivating, then reactivating after one second, replays the panel's fly-in from its start.
     /// </summary>

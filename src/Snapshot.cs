@@ -112,9 +112,11 @@ public class Snapshot : MonoBehaviour
 
         yield return new WaitForSeconds(0.1f);
 
-        //! readpaths
-        readPathName = "/storage/emulated/0/Pictures/BagMaker/";
+        //! readpaths: the fixed folder and a timestamped file name, read by LoadImage and MailShare
+        readPathName = "/storage/emulated/0/Pictures/BagMaker/" + System.DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss") + ".png";
 
+        // The CaptureAndSave object is only active after the first tap, which comes after Start.
+        snapShot = FindObjectOfType<CaptureAndSave>();
         snapShot.CaptureAndSaveAtPath(readPathName);
         StartCoroutine(LoadImage());
         yield return null;
@@ -178,7 +180,7 @@ public class Snapshot : MonoBehaviour
         AndroidJavaClass fileClass = new AndroidJavaClass("java.io.File");
 
         //! Take file at path
-        AndroidJavaObject fileObject = new AndroidJavaObject("java.io.File", myScreenshotLocation);        // File path + file name
+        AndroidJavaObject fileObject = new AndroidJavaObject("java.io.File", readPathName);        // File path + file name
         AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("fromFile", fileObject);
 
         //! Check file exist

@@ -193,6 +193,46 @@ public class JobTests : GameTest
     }
 
     [Fact]
+    public void SnapshotSnapsIntoItsFolderSharesAndCloses()
+    {
+        ToEndScreen();
+        Run("click SnapshotSnapButton", "wait 2.5");
+        string saved = Regex.Match(Printed, "Success : (.*)").Groups[1].Value.Trim();
+        try
+        {
+            Assert.StartsWith("/storage/emulated/0/Pictures/BagMaker/", saved);
+            Assert.True(File.Exists(saved));
+            Assert.Contains("Reading from : " + saved, Printed);
+            Assert.Equal(720f, Image("Photo").sprite.rect.width);
+            Assert.Equal(1, FlyIn("Polaroid"));
+            Assert.NotNull(Find("Buttons"));
+            Run("click SnapshotShareButton");
+            Assert.Contains("startActivity: Intent { act=android.intent.action.SEND typ=image/* extras={android.intent.extra.STREAM=file://" + saved + "} }", Printed);
+            Run("click SnapshotCloseButton", "wait 1");
+            Assert.Equal(0, FlyIn("Polaroid"));
+        }
+        finally
+        {
+            File.Delete(saved);
+        }
+    }
+
+    [Fact]
+    public void EndScreenClosesAPanelAndOpensItASecondAfterThePress()
+    {
+        ToEndScreen();
+        Find("Polaroid").GetComponent<RectTransformFlyIn>().transition = 1;
+        Run("click ClosePanelButton", "wait 1");
+        Assert.Equal(0, FlyIn("Polaroid"));
+        Run("click OpenPanelButton", "wait 0.9");
+        Assert.Null(Find("Polaroid"));
+        Run("wait 0.2");
+        Assert.NotNull(Find("Polaroid"));
+        Run("wait 0.6");
+        Assert.Equal(1, FlyIn("Polaroid"));
+    }
+
+    [Fact]
     public void ResetReloadsTheSceneWithOneAdmobAndOneDonotDestroy()
     {
         ToGameplay();
