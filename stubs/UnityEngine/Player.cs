@@ -166,9 +166,10 @@ namespace UnityEngine
                     sceneLoads.Remove(load);
                 }
             }
-            foreach (var behaviour in Behaviours())
+            // Behaviours woken during this phase get their Start in the next frame.
+            foreach (var behaviour in Behaviours().Where(b => b.live && !b.started).ToArray())
             {
-                if (behaviour.live && !behaviour.started)
+                if (behaviour.live)
                 {
                     behaviour.started = true;
                     Send(behaviour, "Start");
