@@ -92,6 +92,8 @@ public class JobTests : GameTest
         Run("wait 1");
         Assert.Equal(new[] { "base0", "base1", "base2", "base3", "base4", "base5" }, Icons());
         Assert.Equal(1, FlyIn("Options"));
+        var fader = Image("Fader");
+        Assert.Equal(new Color(0, 0, 0, 0.8f), fader.color);
         Run("click NextButton", "wait 1");
         Assert.Equal(new[] { "base6" }, Icons());
         Assert.False(Find("NextButton").GetComponent<Button>().interactable);
@@ -101,6 +103,8 @@ public class JobTests : GameTest
         Run("click Option(Clone) 2", "wait 1");
         Assert.Equal("base1", SpriteOf("Base"));
         Assert.Equal(0, FlyIn("Options"));
+        Assert.Equal(Color.clear, fader.color);
+        Assert.False(fader.gameObject.activeSelf);
     }
 
     [Fact]
@@ -141,6 +145,17 @@ public class JobTests : GameTest
         Assert.Null(Find("UnlockAllButton"));
         Run("click Option(Clone) 6", "wait 1");
         Assert.Equal("handle5", SpriteOf("Handle"));
+    }
+
+    [Fact]
+    public void ShowAdShowsTheDefaultPlacementOnlyWhenItIsReady()
+    {
+        ToGameplay();
+        Run("send UIManager ShowAd");
+        Assert.DoesNotContain("Unity Ads", Printed);
+        Advertisement.MakeReady("video", ShowResult.Finished);
+        Run("send UIManager ShowAd");
+        Assert.Contains("Unity Ads: placement video shown: Finished", Printed);
     }
 
     [Fact]
