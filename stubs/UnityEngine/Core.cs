@@ -148,11 +148,12 @@ namespace UnityEngine
         {
             get
             {
-                if (loadedFrom != FilePath)
+                string path = FilePath;
+                if (loadedFrom != path)
                 {
-                    loadedFrom = FilePath;
-                    values = File.Exists(FilePath)
-                        ? File.ReadAllLines(FilePath).Select(l => l.Split('=')).ToDictionary(p => p[0], p => int.Parse(p[1]))
+                    loadedFrom = path;
+                    values = File.Exists(path)
+                        ? File.ReadAllLines(path).Select(l => l.Split('=')).ToDictionary(p => p[0], p => int.Parse(p[1]))
                         : new Dictionary<string, int>();
                 }
                 return values;

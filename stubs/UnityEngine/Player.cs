@@ -96,7 +96,7 @@ namespace UnityEngine
 
         static void Click(string buttonName, int index)
         {
-            var button = Hierarchy().Select(o => o.go).Where(o => o.name == buttonName && o.activeInHierarchy)
+            var button = Hierarchy().Select(o => o.go).Where(o => o.name == buttonName)
                 .Select(o => o.GetComponent<Button>()).Where(b => b != null).Skip(index - 1).FirstOrDefault();
             if (button == null) Console.WriteLine("No active button named " + buttonName);
             else if (!button.interactable) Console.WriteLine("Button " + buttonName + " is not interactable");
