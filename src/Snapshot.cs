@@ -220,10 +220,10 @@ public class Snapshot : MonoBehaviour
     void OnError(string error)
     {
         Debug.Log("Error : " + error);
-        // On a save error the discard objects are hidden again and not restored here.
+        // On a save error the hidden discard objects are restored.
         for (int x = 0; x < discardList.Length; ++x)
         {
-            discardList[x].SetActive(false);
+            discardList[x].SetActive(true);
         }
     }
     void OnSuccess(string msg)
