@@ -37,10 +37,6 @@ public class DataManager : MonoBehaviour
     private Sprite ImageObj;
     private Image imageRendeder;
 
-    private static Dictionary<string, int> switchMap0;
-    private static Dictionary<string, int> switchMap1;
-    private static Dictionary<string, int> switchMap2;
-
     void Awake()
     {
         if (reference == null)
