@@ -85,11 +85,9 @@ public class Admob : MonoBehaviour
 
     void RequestBanner()
     {
-        string adUnitId = bannerAdID;
-
         // SmartBanner at the top. It is created before its load so ShowBannerAd and HideBannerAd
         // always have an object after Awake.
-        bannerView = new BannerView(adUnitId, AdSize.SmartBanner, AdPosition.Top);
+        bannerView = new BannerView(bannerAdID, AdSize.SmartBanner, AdPosition.Top);
 
         AdRequest request = new AdRequest.Builder().Build();
 
@@ -99,9 +97,7 @@ public class Admob : MonoBehaviour
 
     void RequestInterstitial()
     {
-        string adUnitId = interstitialAdID;
-
-        interstitial = new InterstitialAd(adUnitId);
+        interstitial = new InterstitialAd(interstitialAdID);
         AdRequest request = new AdRequest.Builder().Build();
 
         interstitial.AdLoaded += InterstitialAdLoaded;
