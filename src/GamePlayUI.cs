@@ -359,11 +359,10 @@ public class GamePlayUI : MonoBehaviour {
 				bg.GetComponent <ImageLoader>().imageName = beltNames [i];
 				ShowItemLock (index, _beltockItemLimit);
 
-				// Handle type 2 is HandleTypes.Side. While a side handle is chosen, every belt is
-				// disabled, which mirrors CheckBeltComp.
-				bg.transform.FindChild ("Icon").GetComponent<Image> ().color = (currentHandleType !=2)? Color.white: new Color(0, 0, 0, 0.25f);
-				bg.GetComponent<Image>().color = (currentHandleType !=2)? Color.white: new Color(0, 0, 0, 0.5f);
-				bg.GetComponent<Button>().interactable = (currentHandleType !=2)? true: false;
+				// While a side handle is chosen, every belt is disabled, which mirrors CheckBeltComp.
+				bg.transform.FindChild ("Icon").GetComponent<Image> ().color = (currentHandleType != (int)HandleTypes.Side)? Color.white: new Color(0, 0, 0, 0.25f);
+				bg.GetComponent<Image>().color = (currentHandleType != (int)HandleTypes.Side)? Color.white: new Color(0, 0, 0, 0.5f);
+				bg.GetComponent<Button>().interactable = (currentHandleType != (int)HandleTypes.Side)? true: false;
 
 				bg.GetComponent <Button>().onClick.AddListener (() => ChangePart(name, index));
 				selectedOptions = beltNames.Count;
@@ -633,7 +632,7 @@ public class GamePlayUI : MonoBehaviour {
 
 	bool CheckBeltComp(int handleType)
 	{
-		if (handleType == 2) 
+		if (handleType == (int)HandleTypes.Side) 
 		{
 			return false;
 		} 
@@ -675,9 +674,9 @@ public class GamePlayUI : MonoBehaviour {
 				currentHandleType = (int)handleTypes [index];
 				DataManager.reference.FeedData (handleNames [index], partName);
 
-				// Handle type 3 is HandleTypes.None, so choosing it switches the handle layer off.
-				// Any other type switches the layer on.
-				if (currentHandleType == 3) 
+				// Choosing the None handle switches the handle layer off. Any other type switches
+				// the layer on.
+				if (currentHandleType == (int)HandleTypes.None) 
 				{
 					DataManager.reference.FeedState (partName, false);
 				}
