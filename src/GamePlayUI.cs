@@ -444,7 +444,7 @@ public class GamePlayUI : MonoBehaviour {
 				// and is clamped to the list count. For 13 items: page 2 is 6 to 12 and page 3 is
 				// 12 to 13.
 				backgroundElementIndexMin = backgroundElementIndexMax;
-				backgroundElementIndexMax = backgroundElementIndexMax + 6;
+				backgroundElementIndexMax = backgroundElementIndexMax + (int)maxOptionsPerPage;
 				backgroundElementIndexMax = (backgroundElementIndexMax > backgroundSprites.Count)? backgroundSprites.Count: backgroundElementIndexMax;
 				DisplayOptions (panelID);
 				nextPageButton.interactable = (backgroundElementIndexMax == backgroundSprites.Count)? false: true;
@@ -452,7 +452,7 @@ public class GamePlayUI : MonoBehaviour {
 			case "base":
 				currentBasePage++;
 				baseElementIndexMin = baseElementIndexMax;
-				baseElementIndexMax = baseElementIndexMax + 6;
+				baseElementIndexMax = baseElementIndexMax + (int)maxOptionsPerPage;
 				baseElementIndexMax = (baseElementIndexMax > baseNames.Count)? baseNames.Count: baseElementIndexMax;
 				DisplayOptions (panelID);
 				nextPageButton.interactable = (baseElementIndexMax == baseNames.Count)? false: true;
@@ -460,7 +460,7 @@ public class GamePlayUI : MonoBehaviour {
 			case "cover":
 				currentCoverPage++;
 				coverElementIndexMin = coverElementIndexMax;
-				coverElementIndexMax = coverElementIndexMax + 6;
+				coverElementIndexMax = coverElementIndexMax + (int)maxOptionsPerPage;
 				coverElementIndexMax = (coverElementIndexMax > coverNames.Count)? coverNames.Count: coverElementIndexMax;
 				DisplayOptions (panelID);
 				nextPageButton.interactable = (coverElementIndexMax == coverNames.Count)? false: true;
@@ -468,7 +468,7 @@ public class GamePlayUI : MonoBehaviour {
 			case "handle":
 				currentHandlePage++;
 				handleElementIndexMin = handleElementIndexMax;
-				handleElementIndexMax = handleElementIndexMax + 6;
+				handleElementIndexMax = handleElementIndexMax + (int)maxOptionsPerPage;
 				handleElementIndexMax = (handleElementIndexMax > handleNames.Count)? handleNames.Count: handleElementIndexMax;
 				DisplayOptions (panelID);
 				nextPageButton.interactable = (handleElementIndexMax == handleNames.Count)? false: true;
@@ -476,7 +476,7 @@ public class GamePlayUI : MonoBehaviour {
 			case "belt":
 				currentBeltPage++;
 				beltElementIndexMin = beltElementIndexMax;
-				beltElementIndexMax = beltElementIndexMax + 6;
+				beltElementIndexMax = beltElementIndexMax + (int)maxOptionsPerPage;
 				beltElementIndexMax = (beltElementIndexMax > beltNames.Count)? beltNames.Count: beltElementIndexMax;
 				DisplayOptions (panelID);
 				nextPageButton.interactable = (beltElementIndexMax == beltNames.Count)? false: true;
@@ -484,7 +484,7 @@ public class GamePlayUI : MonoBehaviour {
 			case "acc":
 				currentAccPage++;
 				accElementIndexMin = accElementIndexMax;
-				accElementIndexMax = accElementIndexMax + 6;
+				accElementIndexMax = accElementIndexMax + (int)maxOptionsPerPage;
 				accElementIndexMax = (accElementIndexMax > accNames.Count)? accNames.Count: accElementIndexMax;
 				DisplayOptions (panelID);
 				nextPageButton.interactable = (accElementIndexMax == accNames.Count)? false: true;
@@ -492,7 +492,7 @@ public class GamePlayUI : MonoBehaviour {
 			case "strap":
 				currentStrapPage++;
 				strapElementIndexMin = strapElementIndexMax;
-				strapElementIndexMax = strapElementIndexMax + 6;
+				strapElementIndexMax = strapElementIndexMax + (int)maxOptionsPerPage;
 				strapElementIndexMax = (strapElementIndexMax > strapNames.Count)? strapNames.Count: strapElementIndexMax;
 				DisplayOptions (panelID);
 				nextPageButton.interactable = (strapElementIndexMax == strapNames.Count)? false: true;
@@ -500,7 +500,7 @@ public class GamePlayUI : MonoBehaviour {
 			case "pocket":
 				currentPocketPage++;
 				pocketElementIndexMin = pocketElementIndexMax;
-				pocketElementIndexMax = pocketElementIndexMax + 6;
+				pocketElementIndexMax = pocketElementIndexMax + (int)maxOptionsPerPage;
 				pocketElementIndexMax = (pocketElementIndexMax > pocketNames.Count)? pocketNames.Count: pocketElementIndexMax;
 				DisplayOptions (panelID);
 				nextPageButton.interactable = (pocketElementIndexMax == pocketNames.Count)? false: true;
@@ -539,56 +539,56 @@ public class GamePlayUI : MonoBehaviour {
 				// 6. This only lines up when every earlier page was a full 6 items, which forward
 				// paging guarantees.
 				backgroundElementIndexMax = backgroundElementIndexMin;
-				backgroundElementIndexMin = backgroundElementIndexMin - 6;
+				backgroundElementIndexMin = backgroundElementIndexMin - (int)maxOptionsPerPage;
 				DisplayOptions (panelID);
 				previousPageButton.interactable = (backgroundElementIndexMin == 0)? false: true;
 				break;
 			case "base":
 				currentBasePage--;
 				baseElementIndexMax = baseElementIndexMin;
-				baseElementIndexMin = baseElementIndexMin - 6;
+				baseElementIndexMin = baseElementIndexMin - (int)maxOptionsPerPage;
 				DisplayOptions (panelID);
 				previousPageButton.interactable = (baseElementIndexMin == 0)? false: true;
 				break;
 			case "cover":
 				currentCoverPage--;
 				coverElementIndexMax = coverElementIndexMin;
-				coverElementIndexMin = coverElementIndexMin - 6;
+				coverElementIndexMin = coverElementIndexMin - (int)maxOptionsPerPage;
 				DisplayOptions (panelID);
 				previousPageButton.interactable = (coverElementIndexMin == 0)? false: true;
 				break;
 			case "handle":
 				currentHandlePage--;
 				handleElementIndexMax = handleElementIndexMin;
-				handleElementIndexMin = handleElementIndexMin - 6;
+				handleElementIndexMin = handleElementIndexMin - (int)maxOptionsPerPage;
 				DisplayOptions (panelID);
 				previousPageButton.interactable = (handleElementIndexMin == 0)? false: true;
 				break;
 			case "belt":
 				currentBeltPage--;
 				beltElementIndexMax = beltElementIndexMin;
-				beltElementIndexMin = beltElementIndexMin - 6;
+				beltElementIndexMin = beltElementIndexMin - (int)maxOptionsPerPage;
 				DisplayOptions (panelID);
 				previousPageButton.interactable = (beltElementIndexMin == 0)? false: true;
 				break;
 			case "acc":
 				currentAccPage--;
 				accElementIndexMax = accElementIndexMin;
-				accElementIndexMin = accElementIndexMin - 6;
+				accElementIndexMin = accElementIndexMin - (int)maxOptionsPerPage;
 				DisplayOptions (panelID);
 				previousPageButton.interactable = (accElementIndexMin == 0)? false: true;
 				break;
 			case "strap":
 				currentStrapPage--;
 				strapElementIndexMax = strapElementIndexMin;
-				strapElementIndexMin = strapElementIndexMin - 6;
+				strapElementIndexMin = strapElementIndexMin - (int)maxOptionsPerPage;
 				DisplayOptions (panelID);
 				previousPageButton.interactable = (strapElementIndexMin == 0)? false: true;
 				break;	
 			case "pocket":
 				currentPocketPage--;
 				pocketElementIndexMax = pocketElementIndexMin;
-				pocketElementIndexMin = pocketElementIndexMin - 6;
+				pocketElementIndexMin = pocketElementIndexMin - (int)maxOptionsPerPage;
 				DisplayOptions (panelID);
 				previousPageButton.interactable = (pocketElementIndexMin == 0)? false: true;
 				break;
