@@ -276,10 +276,9 @@ public class GamePlayUI : MonoBehaviour {
 
 		for (int i = indexMin; i < indexMax; i++) 
 		{
-			// These are per-iteration copies so that each button's listener captures its own index
-			// and ID instead of the shared loop variable.
+			// A per-iteration copy, so that each button's listener captures its own index instead of
+			// the shared loop variable.
 			int index = i;
-			string name = ID;
 			GameObject bg = Instantiate (optionsButtonPrefab,Vector3.zero,Quaternion.identity) as GameObject;
 			// storeOptionPanel is overwritten with each new button because ShowItemLock reads this
 			// field rather than taking the button as an argument. ShowItemLock must therefore run
@@ -317,7 +316,7 @@ public class GamePlayUI : MonoBehaviour {
 				bg.GetComponent <ImageLoader>().imageName = baseNames [i];
 				ShowItemLock (index, _baselockItemLimit);
 
-				bg.GetComponent <Button>().onClick.AddListener (() => ChangePart(name, index));
+				bg.GetComponent <Button>().onClick.AddListener (() => ChangePart(ID, index));
 				selectedOptions = baseNames.Count;
 
 				break;
@@ -333,7 +332,7 @@ public class GamePlayUI : MonoBehaviour {
 				bg.GetComponent<Image>().color = (CheckCompatibility ((int)coverTypes [i], currentHandleType))? Color.white: new Color(0, 0, 0, 0.5f);
 				bg.GetComponent<Button>().interactable = CheckCompatibility ((int)coverTypes [i], currentHandleType);
 
-				bg.GetComponent <Button>().onClick.AddListener (() => ChangePart(name, index));
+				bg.GetComponent <Button>().onClick.AddListener (() => ChangePart(ID, index));
 				selectedOptions = coverNames.Count;
 
 				break;
@@ -347,7 +346,7 @@ public class GamePlayUI : MonoBehaviour {
 				bool checkCompatibility = CheckCompatibility (currentCoverType, (int)handleTypes [i]);
 				bg.GetComponent<Button>().interactable = checkCompatibility;
 
-				bg.GetComponent <Button>().onClick.AddListener (() => ChangePart(name, index));
+				bg.GetComponent <Button>().onClick.AddListener (() => ChangePart(ID, index));
 
 				bg.transform.FindChild ("Icon").GetComponent<Image> ().color = checkCompatibility? Color.white: new Color(0, 0, 0, 0.25f);
 				bg.GetComponent<Image>().color = checkCompatibility? Color.white: new Color(0, 0, 0, 0.5f);
@@ -364,7 +363,7 @@ public class GamePlayUI : MonoBehaviour {
 				bg.GetComponent<Image>().color = (currentHandleType != (int)HandleTypes.Side)? Color.white: new Color(0, 0, 0, 0.5f);
 				bg.GetComponent<Button>().interactable = (currentHandleType != (int)HandleTypes.Side)? true: false;
 
-				bg.GetComponent <Button>().onClick.AddListener (() => ChangePart(name, index));
+				bg.GetComponent <Button>().onClick.AddListener (() => ChangePart(ID, index));
 				selectedOptions = beltNames.Count;
 				break;
 			case "acc":
@@ -375,7 +374,7 @@ public class GamePlayUI : MonoBehaviour {
 				ShowItemLock (index, _acclockItemLimit);
 				bg.transform.FindChild ("Icon").GetComponent<Image> ().sprite = accThumbnails [i];
 
-				bg.GetComponent <Button>().onClick.AddListener (() => ChangePart(name, index));
+				bg.GetComponent <Button>().onClick.AddListener (() => ChangePart(ID, index));
 				selectedOptions = accNames.Count;
 				break;
 
@@ -383,7 +382,7 @@ public class GamePlayUI : MonoBehaviour {
 				bg.SetActive (true);
 				bg.GetComponent <ImageLoader>().imageName = strapNames [i];
 
-				bg.GetComponent <Button>().onClick.AddListener (() => ChangePart(name, index));
+				bg.GetComponent <Button>().onClick.AddListener (() => ChangePart(ID, index));
 				selectedOptions = strapNames.Count;
 
 				break;
@@ -392,7 +391,7 @@ public class GamePlayUI : MonoBehaviour {
 				bg.GetComponent <ImageLoader>().imageName = pocketNames [i];
 				ShowItemLock (index, _pocketlockItemLimit);
 
-				bg.GetComponent <Button>().onClick.AddListener (() => ChangePart(name, index));
+				bg.GetComponent <Button>().onClick.AddListener (() => ChangePart(ID, index));
 				selectedOptions = pocketNames.Count;
 
 				break;
@@ -404,10 +403,8 @@ public class GamePlayUI : MonoBehaviour {
 
 		if (previousPageButton.interactable) 
 		{
-			int direction = -1;
-			string _id = ID;
 			previousPageButton.onClick.RemoveAllListeners ();
-			previousPageButton.onClick.AddListener (() => ChangePage(direction, _id));
+			previousPageButton.onClick.AddListener (() => ChangePage(-1, ID));
 		}
 
 		// With a full page, indexMax - indexMin equals 6 and the next button is enabled. The check
@@ -424,10 +421,8 @@ public class GamePlayUI : MonoBehaviour {
 
 		if (nextPageButton.interactable) 
 		{
-			int direction = 1;
-			string _id = ID;
 			nextPageButton.onClick.RemoveAllListeners ();
-			nextPageButton.onClick.AddListener (() => ChangePage(direction, _id));
+			nextPageButton.onClick.AddListener (() => ChangePage(1, ID));
 		}
 	}
 
@@ -514,18 +509,14 @@ public class GamePlayUI : MonoBehaviour {
 
 			if (previousPageButton.interactable) 
 			{
-				int direction = -1;
-				string id = panelID;
 				previousPageButton.onClick.RemoveAllListeners ();
-				previousPageButton.onClick.AddListener (() => ChangePage(direction, id));
+				previousPageButton.onClick.AddListener (() => ChangePage(-1, panelID));
 			}
 
 			if (nextPageButton.interactable) 
 			{
-				int direction = 1;
-				string id = panelID;
 				nextPageButton.onClick.RemoveAllListeners ();
-				nextPageButton.onClick.AddListener (() => ChangePage(direction, id));
+				nextPageButton.onClick.AddListener (() => ChangePage(1, panelID));
 			}
 
 
@@ -601,18 +592,14 @@ public class GamePlayUI : MonoBehaviour {
 			nextPageButton.interactable = true;
 			if (nextPageButton.interactable) 
 			{
-				int direction = 1;
-				string id = panelID;
 				nextPageButton.onClick.RemoveAllListeners ();
-				nextPageButton.onClick.AddListener (() => ChangePage (direction, id));
+				nextPageButton.onClick.AddListener (() => ChangePage (1, panelID));
 			}
 
 			if (previousPageButton.interactable) 
 			{
-				int direction = -1;
-				string id = panelID;
 				previousPageButton.onClick.RemoveAllListeners ();
-				previousPageButton.onClick.AddListener (() => ChangePage(direction, id));
+				previousPageButton.onClick.AddListener (() => ChangePage(-1, panelID));
 			}
 		}
 	}
