@@ -7,7 +7,7 @@ using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The rules and error paths that the jobs rest on.</summary>
+/// <summary>The rules and error paths that play rests on.</summary>
 public class RuleTests : GameTest
 {
     static readonly string[] BagParts = { "Base", "Strap", "Cover", "Pocket", "Handle", "Belt", "Acc" };

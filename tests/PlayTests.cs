@@ -8,8 +8,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One test a job of the game, played through the scenes as the example builds them.</summary>
-public class JobTests : GameTest
+/// <summary>One test for each thing the player does, played through the scenes as the example builds them.</summary>
+public class PlayTests : GameTest
 {
     [Fact]
     public void LoadingScreenFillsTheBarAndLoadsGameScene()
